@@ -65,6 +65,7 @@ public class Tool : IDisposable
         Thread.Sleep(300);
         X("mousemove " + (box.Left + 5) + " " + (box.Top + 5) + " key " + keys);
         Wait(() => FindMessageBox() == null);
+        Ui(() => { }); // 答えた後の処理が終わるまで待つ
         return text;
     }
 

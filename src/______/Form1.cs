@@ -995,7 +995,7 @@ namespace きふとりくん
                 string s = string.Empty;
                 foreach (string dirName in System.IO.Directory.GetDirectories(hDirInfo.FullName))
                 {
-                    string s2 = dirName.Replace(hDirInfo.FullName + "\\", "");
+                    string s2 = dirName.Replace(hDirInfo.FullName + Path.DirectorySeparatorChar, "");
                     listBox1.Items.Add(s2);
                     s += dirName + Environment.NewLine;
                 }
@@ -1036,13 +1036,13 @@ namespace きふとりくん
 
         private void btnOpenLastKifu_Click(object sender, EventArgs e)
         {
-            string dir = hDirInfo+"\\"+listBox1.Text;
+            string dir = hDirInfo+"/"+listBox1.Text;
             string[] s = null;
             try
             {
                 s = Directory.GetFiles(dir, "*.html");
-                if (File.Exists(dir + "\\1.png")
-                    && File.Exists(dir + "\\2.png")
+                if (File.Exists(dir + "/1.png")
+                    && File.Exists(dir + "/2.png")
                     && s.Length != 0)
                 {
                     string path = s[0];
@@ -1078,7 +1078,7 @@ namespace きふとりくん
             {
                 foreach (string str in sel)
                 {
-                    string dir = txtkakoDir.Text + "\\" + str;
+                    string dir = txtkakoDir.Text + "/" + str;
                     pictureBox5.Image = null;
                     pictureBox7.Image = null;
                     pictureBox6.Image = null;
@@ -1121,15 +1121,15 @@ namespace きふとりくん
 
         private void listBox1_SelectedIndexChanged_1(object sender, EventArgs e)
         {
-            string dir = hDirInfo + "\\" + listBox1.Text;
+            string dir = hDirInfo + "/" + listBox1.Text;
             string[] s = Directory.GetFiles(dir, "*.html");
-            if (File.Exists(dir + "\\1.png")
-                && File.Exists(dir + "\\2.png")
+            if (File.Exists(dir + "/1.png")
+                && File.Exists(dir + "/2.png")
                 && s.Length != 0)
             {
                 string path = s[0];
-                Image img = Image.FromFile(dir + "\\1.png");
-                Image img2 = Image.FromFile(dir + "\\2.png");
+                Image img = Image.FromFile(dir + "/1.png");
+                Image img2 = Image.FromFile(dir + "/2.png");
                 pictureBox7.Image = new Bitmap(70, 40);
                 pictureBox8.Image = new Bitmap(70, 40);
                 pictureBox5.Image = new Bitmap(70, 15);
