@@ -14,6 +14,7 @@ public class HangameOthello : Form
     private Label lobbyName = new Label();
     private int[,] discs = new int[8, 8]; // 0 空き 1 黒 2 白
     private int turn = 1;
+    private Brush white = new SolidBrush(Color.FromArgb(200, 200, 200));
 
     public HangameOthello()
     {
@@ -116,7 +117,7 @@ public class HangameOthello : Form
             {
                 e.Graphics.DrawRectangle(Pens.Black, 50 * i, 50 * j, 50, 50);
                 if (discs[i, j] != 0)
-                    e.Graphics.FillEllipse(discs[i, j] == 1 ? Brushes.Black : new SolidBrush(Color.FromArgb(200, 200, 200)), 50 * i + 5, 50 * j + 5, 40, 40);
+                    e.Graphics.FillEllipse(discs[i, j] == 1 ? Brushes.Black : white, 50 * i + 5, 50 * j + 5, 40, 40);
             }
         }
     }
