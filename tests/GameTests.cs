@@ -15,6 +15,7 @@ public class GameTests
         using (var g = new Game())
         {
             g.BringToFront(t);
+            Tool.Wait(() => t.Get<TextBox>("txtStates").Text != "");
             string state = t.Get<TextBox>("txtStates").Text;
             Assert.Contains("1600×1000", state);
             Assert.Contains("800×600", state);

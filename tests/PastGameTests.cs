@@ -56,6 +56,13 @@ public class PastGameTests
             Assert.Equal("f5d6c3d3c4", t.Get<TextBox>("txt_kakoKifu").Text);
             Assert.NotEqual("", t.Get<Label>("label3").Text);
             Assert.NotNull(t.Get<PictureBox>("pictureBox7").Image);
+
+            // n.n.nn.n の形は区切りごとに数で比べる
+            Directory.CreateDirectory(Path.Combine(t.KifuDir, "10.0.0.1"));
+            Directory.CreateDirectory(Path.Combine(t.KifuDir, "9.0.0.1"));
+            t.Click("button9");
+            t.Ui(() => { });
+            Assert.Equal(new[] { "2", "3", "10", "9.0.0.1", "10.0.0.1", "abc" }, Rows(t));
         }
     }
 

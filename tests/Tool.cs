@@ -28,6 +28,7 @@ public class Tool : IDisposable
     public Tool Start()
     {
         Environment.CurrentDirectory = Dir;
+        Control.CheckForIllegalCrossThreadCalls = true;
         ui = new Thread(() => typeof(Form1).Assembly.EntryPoint.Invoke(null, null));
         ui.SetApartmentState(ApartmentState.STA);
         ui.Start();

@@ -788,7 +788,7 @@ namespace きふとりくん
                                         && c.A == 0 && c.R <= 110 && c.G <= 130 && c.B <= 35
                                         || c2.R==41 && c2.G==41 && c2.B==41)
                                     {
-                                        string kifu = txt_mainKifu.Text;
+                                        string kifu = (string)this.Invoke((Func<string>)delegate { return txt_mainKifu.Text; });
                                         makeKifu(kifu);
                                         board = formatBoard(board);
                                     }
@@ -891,7 +891,7 @@ namespace きふとりくん
                 System.Threading.Thread.Sleep(100);
             }
             //状態バーの変更
-            toolStripStatusLabel1.Text = "ウインドウを認識しました";
+            this.Invoke((MethodInvoker)delegate { toolStripStatusLabel1.Text = "ウインドウを認識しました"; });
             //解像度の取得
             Rectangle rect = System.Windows.Forms.Screen.PrimaryScreen.Bounds;
             StringBuilder sb = new StringBuilder();
@@ -900,8 +900,8 @@ namespace きふとりくん
             GetWindowRect(hanHwnd, out r);
             Point p=new Point(r.right,r.bottom);
             ScreenToClient(hanHwnd, ref p);
-            txtStates.Text = sb.Append("解像度：\r\n").Append(rect.Width).Append("×" ).Append( rect.Height)
-                .Append("\r\nカラー：\r\n").Append(colordepth).Append("ビット").Append("\r\nHanWin：\r\n").Append(p.X).Append("×").Append(p.Y).ToString();
+            this.Invoke((MethodInvoker)delegate { txtStates.Text = sb.Append("解像度：\r\n").Append(rect.Width).Append("×" ).Append( rect.Height)
+                .Append("\r\nカラー：\r\n").Append(colordepth).Append("ビット").Append("\r\nHanWin：\r\n").Append(p.X).Append("×").Append(p.Y).ToString(); });
             //オセロ盤の初期化
             Board[][] b = new Board[8][];
             for (int i = 0; i < 8; i++)

@@ -19,6 +19,16 @@ public class myReverserClass:IComparer{
 		}
 	}
 
+	//n.n.nn.nなら区切りごとに比較
+	string[] xs = x.ToString().Split('.');
+	string[] ys = y.ToString().Split('.');
+	if(xs.Length > 1 && ys.Length > 1){
+		for(int i = 0; i < xs.Length && i < ys.Length; i++){
+			int r = ((IComparer)this).Compare(xs[i], ys[i]);
+			if(r != 0){	return r;	}
+		}
+		return xs.Length - ys.Length;
+	}
 	//strの比較
 return (new CaseInsensitiveComparer()).Compare( x, y );
   }
