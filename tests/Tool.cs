@@ -34,6 +34,7 @@ public class Tool : IDisposable
         ui.Start();
         Wait(() => Application.OpenForms.Count > 0 && Application.OpenForms[0].IsHandleCreated && Application.OpenForms[0].Visible);
         Form = (Form1)Application.OpenForms[0];
+        Wait(() => Get<Thread>("threadA") != null); // Form1_Load まで済んだ
         return this;
     }
 
