@@ -56,7 +56,7 @@ public class LobbyTataki{
     //メッセージを送る関数
         private static IntPtr MakeLParam(int LoWord, int HiWord)
         {
-            return (IntPtr)((HiWord << WM_CLOSE) | (LoWord & 0xffff));
+            return (IntPtr)((HiWord << 16) | (LoWord & 0xffff));
         }
     //引数にハンドルを渡す
     public void tataki(IntPtr hanHwnd, string robbyText){   
@@ -106,36 +106,36 @@ public class LobbyTataki{
             SendMessage(refreshButtonHwnd, WM_LBUTTONUP, IntPtr.Zero, IntPtr.Zero);
             Thread.Sleep(500);
             //ロビー選択画面表示
-            int hyokaNo = 0;
+            int robbyNo = 0;
             switch (robbyText){
                 case "ロビー１":
-                    hyokaNo = 0;
+                    robbyNo = 0;
                     break;
                 case "ロビー２":
-                    hyokaNo = 1;
+                    robbyNo = 1;
                     break;
                 case "ロビー３":
-                    hyokaNo = 2;
+                    robbyNo = 2;
                     break;
                 case "ロビー４":
-                    hyokaNo = 3;
+                    robbyNo = 3;
                     break;
                 case "ロビー５":
-                    hyokaNo = 4;
+                    robbyNo = 4;
                     break;
                 case "ロビー６":
-                    hyokaNo = 5;
+                    robbyNo = 5;
                     break;
                 case "ロビー７":
-                    hyokaNo = 6;
+                    robbyNo = 6;
                     break;
                 default:
-                    hyokaNo = 0;
+                    robbyNo = 0;
                     break;
 
             }
-            PostMessage(robbyButtonHwnd, WM_LBUTTONDOWN, IntPtr.Zero, MakeLParam(160, 15 + (30 * hyokaNo)));
-            PostMessage(robbyButtonHwnd, WM_LBUTTONUP, IntPtr.Zero, MakeLParam(160, 15 + (30 * hyokaNo)));
+            PostMessage(robbyButtonHwnd, WM_LBUTTONDOWN, IntPtr.Zero, MakeLParam(160, 15 + (30 * robbyNo)));
+            PostMessage(robbyButtonHwnd, WM_LBUTTONUP, IntPtr.Zero, MakeLParam(160, 15 + (30 * robbyNo)));
             Thread.Sleep(1000);
             intPtrA = FindWindow("#32770", "");
             //再接続を表示させる
