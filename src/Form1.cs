@@ -724,20 +724,19 @@ namespace きふとりくん
 
             #region オセロ盤情報取得
 
-            int pen, pen2;
+            int pixel, pixel2;
             Color c;
             Color c2;
-            StringBuilder cT = new StringBuilder(100);
 
             hanHDC = GetWindowDC(hanHwnd);
-            pen2 = GetPixel(hanHDC,600,50);
-            c2 = Color.FromArgb(pen2);
+            pixel2 = GetPixel(hanHDC,600,50);
+            c2 = Color.FromArgb(pixel2);
             for (int i = 0; i < 8; i++)
             {
                 for (int i2 = 0; i2 < 8; i2++)
                 {
-                    pen = GetPixel(hanHDC, (50 * i) + 75, (50 * i2) + 155);
-                    c = Color.FromArgb(pen);
+                    pixel = GetPixel(hanHDC, (50 * i) + 75, (50 * i2) + 155);
+                    c = Color.FromArgb(pixel);
                     if (board[i][i2].getColor() == 0
                         && c.A == 0 && c.R <= 10 && c.G <= 10 && c.B <= 10
                         && c2.R==186 && c2.G==199 && c2.B==210)
@@ -934,8 +933,8 @@ namespace きふとりくん
 
         private void 棋譜フォルダを開くToolStripMenuItem1_Click(object sender, EventArgs e)
         {
-            System.IO.DirectoryInfo nmu = System.IO.Directory.GetParent("棋譜/ria.jar");
-            Process.Start("EXPLORER.EXE", nmu.FullName);
+            System.IO.DirectoryInfo kifuDir = System.IO.Directory.GetParent("棋譜/ria.jar");
+            Process.Start("EXPLORER.EXE", kifuDir.FullName);
 
         }
 
@@ -992,15 +991,13 @@ namespace きふとりくん
             else
             {
                 listBox1.Items.Clear();
-                string s = string.Empty;
                 foreach (string dirName in System.IO.Directory.GetDirectories(hDirInfo.FullName))
                 {
                     string s2 = dirName.Replace(hDirInfo.FullName + Path.DirectorySeparatorChar, "");
                     listBox1.Items.Add(s2);
-                    s += dirName + Environment.NewLine;
                 }
                 System.Collections.ArrayList targetList = System.Collections.ArrayList.Adapter(
-                    (IList)listBox1.Items);
+                    listBox1.Items);
                 targetList.Sort(new myReverserClass());
             }
         }
