@@ -5,11 +5,11 @@ using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 
-// 代役のゲームを相手にした認識、棋譜取り、保存、ロビーたたき (jobs 2 to 8)
+// 代役のゲームを相手にした認識、棋譜取り、保存、ロビーたたき
 public class GameTests
 {
     [Fact]
-    public void Job2_RecognisesGameWindowAndShowsState()
+    public void RecognisesGameWindowAndShowsState()
     {
         using (var t = new Tool().Start())
         using (var g = new Game())
@@ -23,7 +23,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Job3And4_RecordsMovesWithPassAndSavesFinishedGame()
+    public void RecordsMovesWithPassAndSavesFinishedGame()
     {
         using (var t = new Tool().Start())
         using (var g = new Game())
@@ -51,7 +51,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Job5_CopiesCurrentKifuToClipboard()
+    public void CopiesCurrentKifuToClipboard()
     {
         using (var t = new Tool().Start())
         {
@@ -62,7 +62,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Job6_OpenKifuBeforeAnyGameSaysNone()
+    public void OpenKifuBeforeAnyGameSaysNone()
     {
         using (var t = new Tool().Start())
         {
@@ -72,7 +72,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Job7_OpenKifuFolderStartsExplorer()
+    public void OpenKifuFolderStartsExplorer()
     {
         using (var t = new Tool().Start())
         {
@@ -95,7 +95,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Job8_LobbyTatakiEntersChosenLobbyOnlyWhenRecognised()
+    public void LobbyTatakiEntersChosenLobbyOnlyWhenRecognised()
     {
         using (var t = new Tool().Start())
         {

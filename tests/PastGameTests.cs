@@ -6,7 +6,7 @@ using System.Windows.Forms;
 using Xunit;
 using きふとりくん;
 
-// 過去棋譜: 棋譜リスト、コピー、開く、削除、初期フォルダに戻る (jobs 10 to 14)
+// 過去棋譜: 棋譜リスト、コピー、開く、削除、初期フォルダに戻る
 public class PastGameTests
 {
     // makeKifu と同じ形で 棋譜/name を書く
@@ -47,7 +47,7 @@ public class PastGameTests
     }
 
     [Fact]
-    public void Job10_ListsGamesInNumericOrderAndShowsChosenOne()
+    public void ListsGamesInNumericOrderAndShowsChosenOne()
     {
         using (var t = StartWithGames())
         {
@@ -67,7 +67,7 @@ public class PastGameTests
     }
 
     [Fact]
-    public void Job11_CopiesChosenKifuToClipboard()
+    public void CopiesChosenKifuToClipboard()
     {
         using (var t = StartWithGames())
         {
@@ -78,7 +78,7 @@ public class PastGameTests
     }
 
     [Fact]
-    public void Job12_OpenChosenKifuSaysWhenNoneOrInvalid()
+    public void OpenChosenKifuSaysWhenNoneOrInvalid()
     {
         using (var t = StartWithGames())
         {
@@ -91,7 +91,7 @@ public class PastGameTests
     }
 
     [Fact]
-    public void Job13_DeletesCheckedGamesOnlyWhenConfirmed()
+    public void DeletesCheckedGamesOnlyWhenConfirmed()
     {
         using (var t = StartWithGames())
         {
@@ -110,7 +110,7 @@ public class PastGameTests
     }
 
     [Fact]
-    public void Job14_BackToFirstFolderShowsKifuGamesAgain()
+    public void BackToFirstFolderShowsKifuGamesAgain()
     {
         using (var t = StartWithGames())
         {

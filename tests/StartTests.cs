@@ -5,11 +5,11 @@ using System.Windows.Forms;
 using Xunit;
 using きふとりくん;
 
-// 起動、表示の切り替え、Ctrl+A、終了 (jobs 1, 9, 15, 16)
+// 起動、表示の切り替え、Ctrl+A、終了
 public class StartTests
 {
     [Fact]
-    public void Job1_StartOpensWindowMakesKifuFolderAndSearches()
+    public void StartOpensWindowMakesKifuFolderAndSearches()
     {
         using (var t = new Tool())
         {
@@ -23,7 +23,7 @@ public class StartTests
     }
 
     [Fact]
-    public void Job9_ArrowButtonHidesAndShowsPastGames()
+    public void ArrowButtonHidesAndShowsPastGames()
     {
         using (var t = new Tool().Start())
         {
@@ -38,7 +38,7 @@ public class StartTests
     }
 
     [Fact]
-    public void Job15_CtrlASelectsAllOfTextBox()
+    public void CtrlASelectsAllOfTextBox()
     {
         using (var t = new Tool().Start())
         {
@@ -60,7 +60,7 @@ public class StartTests
     }
 
     [Fact]
-    public void Job16_ClosingEndsWatchingThread()
+    public void ClosingEndsWatchingThread()
     {
         var t = new Tool().Start();
         var watching = t.Get<Thread>("threadA");
