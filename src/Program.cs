@@ -19,15 +19,15 @@ namespace きふとりくん{
                 string myProcess = Process.GetCurrentProcess().ProcessName;
                 Process[] myProcessesS = Process.GetProcessesByName(myProcess);
                 //起動時刻を比べて前面に出すプロセスを選ぶ
-                int MyPID = 0;
+                int frontIndex = 0;
                 for (int i = 0; i < myProcessesS.Length - 1; i++)
                 {
                     if (myProcessesS[i].StartTime > myProcessesS[i + 1].StartTime)
                     {
-                        MyPID = i + 1;
+                        frontIndex = i + 1;
                     }
                 }
-                SetForegroundWindow(myProcessesS[MyPID].MainWindowHandle);
+                SetForegroundWindow(myProcessesS[frontIndex].MainWindowHandle);
 
             }
         } 
